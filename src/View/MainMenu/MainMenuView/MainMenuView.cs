@@ -89,6 +89,7 @@ namespace Planet.View.MainMenu.MainMenuView
 
             // Shows the stored language as the dropdown's selection when the menu is built.
             _languageDdlPopupList.value = _options.CurrentLanguage;
+            EventDelegate.Add(_languageDdlPopupList.onChange, OnLocalizationChanged);
 
             // The greeting is cleared before LogOut is raised, so no stale name shows while the
             // session changes.

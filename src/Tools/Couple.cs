@@ -1,0 +1,15 @@
+namespace Planet.Tools
+{
+    public class Couple<T1, T2>
+    {
+        public Couple(T1 first, T2 second)
+        {
+            First = first;
+            Second = second;
+        }
+
+        public T1 First { get; private set; }
+
+        public T2 Second { get; private set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Planet
+{
+    public static class PlatformDependentConstants
+    {
+        public static bool StoreEnabled = true;
+    }
+}
