@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Threading;
 using Ninject;
 using Planet;
+using Planet.Enums;
 using protocol;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,7 @@ public abstract class Game : IDisposable
     protected Game()
     {
         Engine.Reset();
+        LangResources.CurrentLanguage = LangResources.English;
         _synchronizedOutput = TextWriter.Synchronized(_output);
         Console.SetOut(_synchronizedOutput);
     }

@@ -89,7 +89,7 @@ public class GameServer
                 new Thread(() => Receive(client)) { IsBackground = true }.Start();
             }
         }
-        catch (SocketException)
+        catch (Exception)
         {
         }
     }
