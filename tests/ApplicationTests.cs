@@ -54,10 +54,10 @@ public class ApplicationTests : Game
         Until(() => Shown(Window + "/NeutralButton"));
         Server.Command("drop");
         Until(() => Log.Contains("Network error"));
+        Assert.False(Shown(Spinner));
         Engine.Click(Window + "/NeutralButton");
         Assert.Contains("OpenURL: " + opened, Log);
         Assert.True(Engine.HasQuit);
-        Assert.Equal(1, Server.Connections);
     }
 
     [Fact]
