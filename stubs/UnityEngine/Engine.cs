@@ -117,11 +117,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            var component = obj as Component;
-            if (component != null)
-                component.gameObject.Components.Remove(component);
-            else
-                ((GameObject)obj).transform.Detach();
+            ((GameObject)obj).transform.Detach();
         }
     }
 
