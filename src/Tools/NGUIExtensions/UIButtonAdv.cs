@@ -13,7 +13,6 @@ namespace Planet.Tools.NGUIExtensions
 
         public bool Enabled
         {
-            get { return GetComponent<BoxCollider>().enabled; }
             set
             {
                 GetComponent<BoxCollider>().enabled = value;

@@ -33,7 +33,6 @@ namespace Planet.View.Shared.PlayerIcon
 
         public bool ColliderEnabled
         {
-            get { return _collider.enabled; }
             set { _collider.enabled = value; }
         }
 
