@@ -33,7 +33,7 @@ namespace Planet
 
         private bool _isFocused;
 
-        private int _savedTimeout;
+        private int _savedTimeout = SleepTimeout.SystemSetting;
 
         private readonly IMainMenuController _mainMenuController;
         private readonly ISpinnerController _spinnerController;
@@ -267,8 +267,6 @@ namespace Planet
             }
             else
             {
-                // If focus is gained before it is ever lost, _savedTimeout is still 0 and that
-                // value is applied.
                 Screen.sleepTimeout = _savedTimeout;
             }
             // Reconnects only after a first successful connection and a loss that happened while

@@ -53,8 +53,15 @@ namespace Planet.Ads
                 mmediaAdAgent.GetComponent<MmediaAdAgent>().interstitialApIdAndroid = FullscreenId;
             }
 
-            // Static events gain another handler on every StartSession and are never unsubscribed,
-            // not even in EndSession.
+            MmediaAdAgent.OnReceiveAdInterstitial -= MmediaAdAgentOnOnReceiveAdInterstitial;
+            MmediaAdAgent.OnFailedToReceiveAdInterstitial -= MmediaAdAgentOnOnFailedToReceiveAdInterstitial;
+            MmediaAdAgent.OnPresentScreenInterstitial -= MmediaAdAgentOnShowFullscreenAds;
+            MmediaAdAgent.OnDismissScreenInterstitial -= MmediaAdAgentOnHideFullscreenAds;
+            MmediaAdAgent.OnAdShown -= MmediaAdAgentOnAdShown;
+            MmediaAdAgent.OnReceiveAd -= MmediaAdAgentOnReceiveAd;
+            MmediaAdAgent.OnFailedToReceiveAd -= MmediaAdAgentOnFailedToReceiveAd;
+            MmediaAdAgent.OnPresentScreen -= MmediaAdAgentOnPresentScreen;
+            MmediaAdAgent.OnDismissScreen -= MmediaAdAgentOnDismissScreen;
             MmediaAdAgent.OnReceiveAdInterstitial += MmediaAdAgentOnOnReceiveAdInterstitial;
             MmediaAdAgent.OnFailedToReceiveAdInterstitial += MmediaAdAgentOnOnFailedToReceiveAdInterstitial;
             MmediaAdAgent.OnPresentScreenInterstitial += MmediaAdAgentOnShowFullscreenAds;
