@@ -59,7 +59,6 @@ namespace Planet
             _mainMenuController = mainMenuController;
             _accountController = accountController;
             _connectionService = connectionService;
-            _accountController = accountController;
             _windowsService = windowsService;
             _processActionService = processActionService;
             _processActionService.RequiredGameStateProblem += ProcessActionServiceOnRequiredGameStateProblem;
