@@ -48,9 +48,9 @@ namespace Planet.View.MainMenu.Options.OptionsItem
         /// </summary>
         public override void SetValue(object value)
         {
-            var stuff = (Couple<string, Couple<Texture2D, Vector2>>)value;
-            var pair = stuff.Second;
-            _value.Initialize(stuff.First, pair.First, pair.Second);
+            var skin = (Couple<string, Couple<Texture2D, Vector2>>)value;
+            var pair = skin.Second;
+            _value.Initialize(skin.First, pair.First, pair.Second);
         }
 
     }
