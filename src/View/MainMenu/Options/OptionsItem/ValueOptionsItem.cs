@@ -37,10 +37,7 @@ namespace Planet.View.MainMenu.Options.OptionsItem
             if (value is string)
                 _value.text = value.ToString();
             else if (value is bool)
-            {
-                var theBool = Convert.ToBoolean(value);
-                _value.text = theBool ? LangResources.Common.Yes : LangResources.Common.No;
-            }
+                _value.text = (bool)value ? LangResources.Common.Yes : LangResources.Common.No;
             else
                 throw new ArgumentException("Invalid type of parameter");
         }
